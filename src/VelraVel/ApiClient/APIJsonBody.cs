@@ -3,7 +3,7 @@ using System.Web.Script.Serialization;
 
 namespace VelraVel.ApiClient
 {
-    class APIJsonBody : IAPIBody
+    public class APIJsonBody : IAPIBody
     {
         public override string ToString()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using VelraVel.COMModels;
@@ -94,6 +95,15 @@ namespace VelraVel.ApiClient
             return param;
         }
 
+        private HttpContent GetBodyContent(IAPIBody Body)
+        {
+            if (Body == null)
+            {
+                return null;
+            }
+            return new StringContent(Body.ToString(), Encoding.UTF8, ContentType.Application.JSON);
+        }
+
         private string GetEndpointPath(IAPIParameters Parameters)
         {
             string param = "";
@@ -152,15 +162,16 @@ namespace VelraVel.ApiClient
                         break;
 
                     case TypeHttpRequest.Post:
-                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null);
+                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body));
                         break;
 
                     case TypeHttpRequest.Put:
-                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null);
+                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body));
                         break;
 
                     case TypeHttpRequest.Patch:
-                        throw new NotImplementedException();
+                        response = await httpClient.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)) { Content = GetBodyContent(Body) });
+                        break;
 
                     case TypeHttpRequest.Delete:
                         response = await httpClient.DeleteAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters));
@@ -262,7 +273,7 @@ namespace VelraVel.ApiClient
 
         public string Patch(string Endpoint, IAPIHeader Header, IAPIParameters Parameters, IAPIBody Body)
         {
-            throw new NotImplementedException();
+            return SendRequest(TypeHttpRequest.Patch, Endpoint, Header, Parameters, Body).Result;
         }
 
         public string Delete(string Endpoint, IAPIHeader Header, IAPIParameters Parameters)
