@@ -41,7 +41,7 @@ namespace Example
             {
                 client.Get("/missing", header, missing);
             }
-            catch (AggregateException)
+            catch (Exception)
             {
                 Console.WriteLine("== Get /missing: " + client.LastHttpCode + ", " + client.LastHttpErrorMessage);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Threading;
 using VelraVel.ApiClient;
 using VelraVel.COMModels;
 using VelraVel.Stubs;
@@ -56,14 +57,40 @@ namespace Tests
             var header = new ApiStandardHeader();
             header.AddHeader("X-Client", "tests");
             header.AddHeader(HttpRequestHeader.Accept, "text/plain");
+            header.AddHeader(HttpRequestHeader.UserAgent, "tests");
 
             string answer = client.Get("/shop", header, Parameters("a=1", "b=2"));
 
             Assert.StartsWith("GET /shop/items/42?a=1&b=2\n", answer);
             Assert.Contains("\nX-Client: tests\n", answer);
             Assert.Contains("\nAccept: text/plain\n", answer);
+            Assert.Contains("\nUser-Agent: tests\n", answer);
             Assert.Contains("\nAuthorization: Bearer secret\n", answer);
             Assert.Equal(200, client.LastHttpCode);
+        }
+
+        private class BlockedThreadContext : SynchronizationContext
+        {
+            // Like a UI thread's context: work posted to it waits for the thread, which is blocked in the call.
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+            }
+        }
+
+        [Fact]
+        public void CallReturnsOnThreadWithSynchronizationContext()
+        {
+            string answer = null;
+            var caller = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new BlockedThreadContext());
+                answer = NewClient().Get("/shop", null, Parameters());
+            });
+            caller.IsBackground = true;
+            caller.Start();
+
+            Assert.True(caller.Join(TimeSpan.FromSeconds(30)));
+            Assert.StartsWith("GET /shop/items/42\n", answer);
         }
 
         [Fact]
@@ -121,12 +148,11 @@ namespace Tests
         {
             ApiClient client = NewClient();
 
-            var error = Assert.Throws<AggregateException>(() => client.Get("/missing", null, Parameters("status=404")));
-            Assert.IsType<HttpRequestException>(error.InnerException);
+            Assert.Throws<HttpRequestException>(() => client.Get("/missing", null, Parameters("status=404")));
             Assert.Equal(404, client.LastHttpCode);
             Assert.Contains("404", client.LastHttpErrorMessage);
 
-            Assert.Throws<AggregateException>(() => client.GetStream("/missing", null, Parameters("status=404")));
+            Assert.Throws<HttpRequestException>(() => client.GetStream("/missing", null, Parameters("status=404")));
             Assert.Equal(404, client.LastHttpCode);
             Assert.Contains("404", client.LastHttpErrorMessage);
             Assert.Contains("GET /missing/items/42?status=404\n", client.LastHttpErrorMessage);

@@ -2,6 +2,7 @@ using VelraVel.COMModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace VelraVel.ApiClient
 {
@@ -36,7 +37,7 @@ namespace VelraVel.ApiClient
 
         public void AddHeader(System.Net.HttpRequestHeader header, string value)
         {
-            headers.Add(new ApiHeader(header.ToString(), value));
+            headers.Add(new ApiHeader(Regex.Replace(header.ToString(), "(?<=[a-z])(?=[A-Z])", "-"), value));
         }
     }
 }

@@ -158,23 +158,23 @@ namespace VelraVel.ApiClient
                 switch (Method)
                 {
                     case TypeHttpRequest.Get:
-                        response = await httpClient.GetAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters));
+                        response = await httpClient.GetAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Post:
-                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body));
+                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body)).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Put:
-                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body));
+                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), GetBodyContent(Body)).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Patch:
-                        response = await httpClient.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)) { Content = GetBodyContent(Body) });
+                        response = await httpClient.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)) { Content = GetBodyContent(Body) }).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Delete:
-                        response = await httpClient.DeleteAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters));
+                        response = await httpClient.DeleteAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)).ConfigureAwait(false);
                         break;
 
                     default:
@@ -185,7 +185,7 @@ namespace VelraVel.ApiClient
                 if (response != null)
                 {
                     LastHttpCode = (int)response.StatusCode;
-                    message = await response.Content.ReadAsStringAsync();
+                    message = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     try
                     {
                         response.EnsureSuccessStatusCode();
@@ -214,22 +214,22 @@ namespace VelraVel.ApiClient
                 switch (Method)
                 {
                     case TypeHttpRequest.Get:
-                        response = await httpClient.GetAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters));
+                        response = await httpClient.GetAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Post:
-                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null);
+                        response = await httpClient.PostAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Put:
-                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null);
+                        response = await httpClient.PutAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters), null).ConfigureAwait(false);
                         break;
 
                     case TypeHttpRequest.Patch:
                         throw new NotImplementedException();
 
                     case TypeHttpRequest.Delete:
-                        response = await httpClient.DeleteAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters));
+                        response = await httpClient.DeleteAsync(Server + Endpoint + GetEndpointPath(Parameters) + GetUrlParameters(Parameters)).ConfigureAwait(false);
                         break;
 
                     default:
@@ -241,7 +241,7 @@ namespace VelraVel.ApiClient
                 if (response != null)
                 {
                     LastHttpCode = (int)response.StatusCode;
-                    message = await response.Content.ReadAsStringAsync();
+                    message = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     try
                     {
                         response.EnsureSuccessStatusCode();
@@ -258,32 +258,32 @@ namespace VelraVel.ApiClient
         }
         public string Get(string Endpoint, IAPIHeader Header, IAPIParameters Parameters)
         {
-            return SendRequest(TypeHttpRequest.Get, Endpoint, Header, Parameters, null).Result;
+            return SendRequest(TypeHttpRequest.Get, Endpoint, Header, Parameters, null).GetAwaiter().GetResult();
         }
 
         public string Post(string Endpoint, IAPIHeader Header, IAPIParameters Parameters, IAPIBody Body)
         {
-            return SendRequest(TypeHttpRequest.Post, Endpoint, Header, Parameters, Body).Result;
+            return SendRequest(TypeHttpRequest.Post, Endpoint, Header, Parameters, Body).GetAwaiter().GetResult();
         }
 
         public string Put(string Endpoint, IAPIHeader Header, IAPIParameters Parameters, IAPIBody Body)
         {
-            return SendRequest(TypeHttpRequest.Put, Endpoint, Header, Parameters, Body).Result;
+            return SendRequest(TypeHttpRequest.Put, Endpoint, Header, Parameters, Body).GetAwaiter().GetResult();
         }
 
         public string Patch(string Endpoint, IAPIHeader Header, IAPIParameters Parameters, IAPIBody Body)
         {
-            return SendRequest(TypeHttpRequest.Patch, Endpoint, Header, Parameters, Body).Result;
+            return SendRequest(TypeHttpRequest.Patch, Endpoint, Header, Parameters, Body).GetAwaiter().GetResult();
         }
 
         public string Delete(string Endpoint, IAPIHeader Header, IAPIParameters Parameters)
         {
-            return SendRequest(TypeHttpRequest.Delete, Endpoint, Header, Parameters, null).Result;
+            return SendRequest(TypeHttpRequest.Delete, Endpoint, Header, Parameters, null).GetAwaiter().GetResult();
         }
 
         public string GetStream(string Endpoint, IAPIHeader Header, IAPIParameters Parameters)
         {
-            return SendStreamRequest(TypeHttpRequest.Get, Endpoint, Header, Parameters, null).Result;
+            return SendStreamRequest(TypeHttpRequest.Get, Endpoint, Header, Parameters, null).GetAwaiter().GetResult();
         }
     }
 
