@@ -8,8 +8,7 @@ namespace VelraVel.ApiClient
         public override string ToString()
         {
             var serializer = new JavaScriptSerializer();            
-            var jsonString = serializer.Serialize(this);
-            return jsonString;
+            return serializer.Serialize(this);
         }
     }
 }

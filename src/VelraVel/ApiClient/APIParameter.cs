@@ -34,8 +34,7 @@ namespace VelraVel.ApiClient
         {
             get
             {
-                IAPIParameter[] list = _param.ToArray();
-                return list;
+                return _param.ToArray();
             }
         }
 
