@@ -135,7 +135,7 @@ namespace VelraVel.ApiClient
             }
         }
 
-        private void Autorize(HttpClient apiClient)
+        private void Authorize(HttpClient apiClient)
         {
             if (Authentification != null)
             {
@@ -151,7 +151,7 @@ namespace VelraVel.ApiClient
                 LastHttpCode = 0;
                 LastHttpErrorMessage = "";
                 Authenticate(httpClient);
-                Autorize(httpClient);
+                Authorize(httpClient);
                 SetClientHeader(httpClient, Header);
                 HttpResponseMessage response = null;
 
@@ -190,9 +190,9 @@ namespace VelraVel.ApiClient
                     {
                         response.EnsureSuccessStatusCode();
                     }
-                    catch (HttpRequestException Exection)
+                    catch (HttpRequestException exception)
                     {
-                        LastHttpErrorMessage = Exection.Message;
+                        LastHttpErrorMessage = exception.Message;
                         throw;
                     }
                 }
@@ -208,7 +208,7 @@ namespace VelraVel.ApiClient
                 LastHttpCode = 0;
                 LastHttpErrorMessage = "";
                 Authenticate(httpClient);
-                Autorize(httpClient);
+                Authorize(httpClient);
                 SetClientHeader(httpClient, Header);
                 HttpResponseMessage response = null;
                 switch (Method)
@@ -246,9 +246,9 @@ namespace VelraVel.ApiClient
                     {
                         response.EnsureSuccessStatusCode();
                     }
-                    catch (HttpRequestException Exection)
+                    catch (HttpRequestException exception)
                     {
-                        LastHttpErrorMessage = Exection.Message + "\r\n" + message;
+                        LastHttpErrorMessage = exception.Message + "\r\n" + message;
                         throw;
                     }
 
